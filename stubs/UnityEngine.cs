@@ -126,7 +126,6 @@ public class MonoBehaviour : Behaviour
         GetType().GetMethod(method, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic)?.Invoke(this, args);
 }
 
-// Orthographic, on a 16:9 screen.
 public class Camera : Behaviour
 {
     public float orthographicSize = 5;
@@ -186,9 +185,7 @@ public static class Engine
         foreach (MonoBehaviour b in behaviours.Where(b => b.enabled && !b.started)) { b.started = true; b.Send("Start"); }
         foreach (MonoBehaviour b in behaviours.Where(b => b.enabled && b.started)) b.Send("Update");
         foreach (Repeat r in invokes.Where(r => Live().Contains(r.target.gameObject)).ToList())
-        {
             for (r.left -= Time.deltaTime; r.left <= 0; r.left += r.rate) r.target.Send(r.method);
-        }
         List<Collider2D> colliders = Live().SelectMany(o => o.components).OfType<Collider2D>().ToList();
         var now = (from a in colliders from b in colliders.Skip(colliders.IndexOf(a) + 1) where a.Overlaps(b) select (a, b)).ToHashSet();
         foreach (var (a, b) in now.Except(touching)) { Enter(a, b); Enter(b, a); }

@@ -12,12 +12,12 @@ public class GameTests
 
     public GameTests() => Program.Load();
 
-    // Flaps below 0, each gap held at the player's height plus offset.
-    static void Fly(float offset, int frames)
+    // Flaps below 0, with any gap held at the player's height plus offset.
+    static void Fly(float? offset, int frames)
     {
         for (int i = 0; i < frames; i++)
         {
-            foreach (GameObject pipe in Pipes) pipe.transform.position = new Vector3(pipe.transform.position.x, Y + offset, 0);
+            foreach (GameObject pipe in offset == null ? [] : Pipes) pipe.transform.position = new Vector3(pipe.transform.position.x, Y + offset.Value, 0);
             Program.Run(Y < 0 ? "Space" : "1");
         }
     }
@@ -67,12 +67,14 @@ public class GameTests
     public void PipesSpawnAtRandomHeights()
     {
         Program.Run("play");
-        Fly(0, 110);
+        Fly(null, 110);
         Assert.Empty(Pipes);
-        Fly(0, 12);
-        Vector3 pipe = Assert.Single(Pipes).transform.position;
-        Assert.Equal(10, pipe.x, 0.15f);
-        Assert.InRange(pipe.y, -2f, 2f);
+        Fly(null, 12);
+        Assert.Equal(10, Assert.Single(Pipes).transform.position.x, 0.15f);
+        Fly(null, 250);
+        float[] heights = Pipes.Select(p => p.transform.position.y).ToArray();
+        Assert.Equal(3, heights.Distinct().Count());
+        Assert.All(heights, y => Assert.InRange(y, -2f, 2f));
     }
 
     [Fact]
