@@ -28,7 +28,6 @@ public class Player : MonoBehaviour
     // Update is called once per frame
     void Update()
     {
-        //Step 10
         this.axis.y += this.gravity * Time.deltaTime;
         transform.position += this.axis * Time.deltaTime;
 

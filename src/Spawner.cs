@@ -44,7 +44,6 @@ public class Spawner : MonoBehaviour
         // Pipes spawn at the spawner's position and are not parented to it.
         GameObject pipe = Instantiate(this.pipePrefab, transform.position, Quaternion.identity);
         
-        // Step 7 randomness
         pipe.transform.position += new Vector3(
             0f,
             Random.Range(this.minY, this.maxY),
