@@ -15,7 +15,7 @@ public class Player : MonoBehaviour
     [SerializeField] private int sprIndex = 0;
     [SerializeField] private float animationTime = 0.15f;
     private GameManager gameManager;
-    private float qtr = 0f;
+    private float tilt = 0f;
     
     // Start is called before the first frame update
     void Start()
@@ -33,19 +33,19 @@ public class Player : MonoBehaviour
 
         // Tilt drops 0.5 degrees per frame, not per second, so the nose-down rate depends on frame
         // rate; it stops near -45.5.
-        if (this.qtr >= -45f)
+        if (this.tilt >= -45f)
         {
-            this.qtr -= 0.5f;
+            this.tilt -= 0.5f;
         }
 
         if (Input.GetKeyDown(KeyCode.Space) || Input.GetKeyDown(KeyCode.Mouse0))
         {
             // A flap replaces the whole velocity, cancelling any fall instead of adding to it.
             this.axis = Vector2.up * this.force;
-            this.qtr = 0;
+            this.tilt = 0;
         }
 
-        transform.rotation = Quaternion.Euler(0f, 0f, this.qtr);
+        transform.rotation = Quaternion.Euler(0f, 0f, this.tilt);
     }
 
     /// <summary>
